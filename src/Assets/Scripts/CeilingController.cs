@@ -36,4 +36,12 @@ public class CeilingController : MonoBehaviour
 			obj.GetComponent<CloudController>().m_RemoveDistance = m_RemoveDistance;
 		}
 	}
+
+	void OnTriggerEnter2D(Collider2D collider)
+	{
+		if(collider.tag == "Player")
+		{
+			collider.gameObject.GetComponent<BirdContol>().PlayShocked();
+		}
+	}
 }
