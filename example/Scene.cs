@@ -111,13 +111,13 @@ public static class Scene
 		storm.m_HeightVariance = 3;
 
 		GameObject tree = Prefab("Tree", "Obstacle");
-		Box(tree, 1, 1.6f, false);
+		Box(tree, 1, 0.8f, false);
 		tree.AddComponent<CloudController>();
 		GameObject ground = New("Ground");
 		ground.layer = GroundLayer;
 		InfiniteTerrain terrain = ground.AddComponent<InfiniteTerrain>();
 		terrain.m_Player = player.transform;
-		terrain.m_SegmentWidth = 6;
+		terrain.m_SegmentWidth = 8;
 		terrain.m_BaseHeight = 10;
 		terrain.m_ViewDistance = 80;
 		GroundController trees = ground.AddComponent<GroundController>();
@@ -198,7 +198,7 @@ public static class Scene
 		game.MaxTimeScale = 2;
 		game.TerrainScript = terrain;
 		game.TerrainHeightSpeed = 0.01f;
-		game.MaxTerrainHeight = 0.45f;
+		game.MaxTerrainHeight = 0.2f;
 		game.TerrainCliffSpeed = 0.002f;
 		game.MaxCliffHeight = 0.3f;
 
