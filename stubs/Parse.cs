@@ -60,7 +60,7 @@ namespace Parse
 
 		IEnumerable<T> Matches() => ParseObject.s_Saved.OfType<T>().Where(o => o.m_ClassName == m_ClassName && (m_GreaterKey == null || Convert.ToDouble(o[m_GreaterKey]) > m_GreaterThan));
 
-		public Task<IEnumerable<T>> FindAsync() => Task.FromResult<IEnumerable<T>>(Matches().OrderByDescending(o => m_OrderKey == null ? 0 : Convert.ToDouble(o[m_OrderKey])).Take(m_Limit).ToList());
+		public Task<IEnumerable<T>> FindAsync() => Task.FromResult<IEnumerable<T>>(Matches().OrderByDescending(o => Convert.ToDouble(o[m_OrderKey])).Take(m_Limit).ToList());
 
 		public Task<int> CountAsync() => Task.FromResult(Matches().Count());
 	}

@@ -93,7 +93,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum WrapMode { Default, Once, Loop }
+	public enum WrapMode { Loop }
 
 	public class AnimationClip : Object
 	{

@@ -45,7 +45,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Vector2 point;
-		public Collider2D collider;
 	}
 
 	public static class Physics2D
@@ -63,7 +62,7 @@ namespace UnityEngine
 					&& Slab(origin.x, direction.x, centre.x - half.x, centre.x + half.x, ref near, ref far)
 					&& Slab(origin.y, direction.y, centre.y - half.y, centre.y + half.y, ref near, ref far))
 				{
-					hit = new RaycastHit2D { point = origin + direction * near, collider = box };
+					hit.point = origin + direction * near;
 					distance = near;
 				}
 			}
