@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D physics: bodies, axis-aligned boxes, triggers, collisions and raycasts.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -88,11 +89,13 @@ namespace UnityEngine
 				BoxCollider2D box = body.GetComponent<BoxCollider2D>();
 				if(box == null)
 					continue;
-				foreach(BoxCollider2D other in boxes)
+				Vector2 half = box.half;
+				foreach(BoxCollider2D other in boxes.Where(b => b != box))
 				{
 					Vector3 p = body.transform.position, q = other.transform.position;
-					float dx = box.half.x + other.half.x - Math.Abs(p.x - q.x), dy = box.half.y + other.half.y - Math.Abs(p.y - q.y);
-					if(other == box || dx <= 0 || dy <= 0)
+					Vector2 otherHalf = other.half;
+					float dx = half.x + otherHalf.x - Math.Abs(p.x - q.x), dy = half.y + otherHalf.y - Math.Abs(p.y - q.y);
+					if(dx <= 0 || dy <= 0)
 					{
 						s_Touching.Remove((box, other));
 						continue;
@@ -109,7 +112,7 @@ namespace UnityEngine
 					}
 					Vector2 v = body.velocity;
 					//a box below the body's middle lifts it, as a step does
-					if(dy < dx || p.y > q.y + other.half.y)
+					if(dy < dx || p.y > q.y + otherHalf.y)
 					{
 						p.y += p.y < q.y ? -dy : dy;
 						v.y = 0;
