@@ -14,7 +14,8 @@ while(!Application.hasQuit && (line = Console.ReadLine()) != null)
 	string[] words = line.Split(' ', 2);
 	if(words[0] == "wait")
 	{
-		for(float time = 0; time < float.Parse(words[1]); time += FrameLength)
+		float seconds = float.Parse(words[1]);
+		for(float time = 0; time < seconds; time += FrameLength)
 			PlayerLoop.Frame(FrameLength);
 	}
 	else if(words[0] == "type")
