@@ -36,6 +36,7 @@ namespace Parse
 		string m_ClassName, m_OrderKey, m_GreaterKey;
 		double m_GreaterThan;
 		int m_Limit = int.MaxValue;
+		public static bool offline;
 
 		public ParseQuery(string className) => m_ClassName = className;
 
@@ -60,7 +61,7 @@ namespace Parse
 
 		IEnumerable<T> Matches() => ParseObject.s_Saved.OfType<T>().Where(o => o.m_ClassName == m_ClassName && (m_GreaterKey == null || Convert.ToDouble(o[m_GreaterKey]) > m_GreaterThan));
 
-		public Task<IEnumerable<T>> FindAsync() => Task.FromResult<IEnumerable<T>>(Matches().OrderByDescending(o => Convert.ToDouble(o[m_OrderKey])).Take(m_Limit).ToList());
+		public Task<IEnumerable<T>> FindAsync() => offline ? Task.FromException<IEnumerable<T>>(new Exception("offline")) : Task.FromResult<IEnumerable<T>>(Matches().OrderByDescending(o => Convert.ToDouble(o[m_OrderKey])).Take(m_Limit).ToList());
 
 		public Task<int> CountAsync() => Task.FromResult(Matches().Count());
 	}

@@ -260,6 +260,10 @@ public class GameTests
 		Assert.Equal("Robin", PlayerPrefs.GetString("SBDR_UserName", ""));
 		Assert.EndsWith("#  Robin - " + score + " Points", Board.Current.text);
 		Assert.DoesNotContain("OfferComplete", m_Log.ToString());
+		ParseQuery<ParseObject>.offline = true;
+		Submit("Robin");
+		ParseQuery<ParseObject>.offline = false;
+		Assert.True(Board.PlayAgainButton.activeSelf && !Board.LoadingScoresPanel.activeSelf);
 		Load();
 		Assert.Equal("Robin", Board.NameInput.value);
 	}

@@ -133,6 +133,11 @@ public class Leaderboard : MonoBehaviour
 		
 		while (!scoreTask.IsCompleted)
 			yield return 1;
+		if(scoreTask.IsFaulted)
+		{
+			ParseLeaderboard(new Parse.ParseObject[0], string.Empty);
+			yield break;
+		}
 		Debug.Log("Query Submitted");
 		IEnumerable<Parse.ParseObject> results = scoreTask.Result;
 
@@ -143,6 +148,11 @@ public class Leaderboard : MonoBehaviour
 		var currentTask = query.CountAsync();
 		while (!currentTask.IsCompleted)
 			yield return 1;
+		if(currentTask.IsFaulted)
+		{
+			ParseLeaderboard(results, string.Empty);
+			yield break;
+		}
 		string currentPos = (currentTask.Result + 1).ToString() + "#  " + (name) + " - " + (score) + " Points";
 		ParseLeaderboard(results, currentPos);
 	}
@@ -170,6 +180,11 @@ public class Leaderboard : MonoBehaviour
 		
 		while (!scoreTask.IsCompleted)
 			yield return 1;
+		if(scoreTask.IsFaulted)
+		{
+			ParseLeaderboard(new Parse.ParseObject[0], string.Empty);
+			yield break;
+		}
 		Debug.Log("Query Submitted");
 		IEnumerable<Parse.ParseObject> results = scoreTask.Result;
 		query = new Parse.ParseQuery<Parse.ParseObject>("GameScore")
@@ -179,6 +194,11 @@ public class Leaderboard : MonoBehaviour
 		var currentTask = query.CountAsync();
 		while (!currentTask.IsCompleted)
 			yield return 1;
+		if(currentTask.IsFaulted)
+		{
+			ParseLeaderboard(results, string.Empty);
+			yield break;
+		}
 		string currentPos = (currentTask.Result + 1).ToString() + "#  " + (LevelController.MyInstance.m_TotalDistance).ToString("N0") + " Points";
 		ParseLeaderboard(results, currentPos);
 	}
