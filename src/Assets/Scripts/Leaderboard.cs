@@ -143,7 +143,7 @@ public class Leaderboard : MonoBehaviour
 
 		query = new Parse.ParseQuery<Parse.ParseObject>("GameScore")
 			.OrderByDescending("score")
-				.WhereGreaterThan("score", (score));
+				.WhereGreaterThan("score", score);
 		yield return 1;
 		var currentTask = query.CountAsync();
 		while (!currentTask.IsCompleted)
@@ -153,7 +153,7 @@ public class Leaderboard : MonoBehaviour
 			ParseLeaderboard(results, string.Empty);
 			yield break;
 		}
-		string currentPos = (currentTask.Result + 1).ToString() + "#  " + (name) + " - " + (score) + " Points";
+		string currentPos = (currentTask.Result + 1).ToString() + "#  " + name + " - " + score + " Points";
 		ParseLeaderboard(results, currentPos);
 	}
 
@@ -199,7 +199,7 @@ public class Leaderboard : MonoBehaviour
 			ParseLeaderboard(results, string.Empty);
 			yield break;
 		}
-		string currentPos = (currentTask.Result + 1).ToString() + "#  " + (LevelController.MyInstance.m_TotalDistance).ToString("N0") + " Points";
+		string currentPos = (currentTask.Result + 1).ToString() + "#  " + LevelController.MyInstance.m_TotalDistance.ToString("N0") + " Points";
 		ParseLeaderboard(results, currentPos);
 	}
 

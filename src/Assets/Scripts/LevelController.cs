@@ -78,7 +78,7 @@ public class LevelController : MonoBehaviour
 		}
 		m_TotalDistance += m_Player.position.x - m_LastDistance;
 		m_LastDistance = m_Player.position.x;
-		m_DistanceLabel.text = "Score: " + m_TotalDistance.ToString("N0") + string.Empty;
+		m_DistanceLabel.text = "Score: " + m_TotalDistance.ToString("N0");
 
 		if(m_Player.position.x - m_LastSpawn_Food > m_NextSpawnDistance_Food)
 		{
@@ -99,7 +99,7 @@ public class LevelController : MonoBehaviour
 			//raycast to the ground
 			RaycastHit2D hit = Physics2D.Raycast(m_Player.position,-Vector2.up, 100f, GroundLayer);
 			//set to that position + extra height variance
-			obj.transform.position = new Vector3(obj.transform.position.x, hit.point.y + ((Random.value) * m_HeightVariance_Food) + 3, obj.transform.position.z);
+			obj.transform.position = new Vector3(obj.transform.position.x, hit.point.y + Random.value * m_HeightVariance_Food + 3, obj.transform.position.z);
 			obj.SetActive(true);
 			SpawnedObjs.Add(obj);
 		}
@@ -107,7 +107,7 @@ public class LevelController : MonoBehaviour
 
 	public void Died()
 	{
-		ScoreLabel.text = (m_TotalDistance.ToString("N0")) + " Points";
+		ScoreLabel.text = m_TotalDistance.ToString("N0") + " Points";
 		isDead = true;
 		Analytics.gua.sendEventHit("RunComplete", m_TotalDistance.ToString("N0"), null, -1);
 		for(int i = 0; i < InGameUI.Length; i ++)
