@@ -214,12 +214,12 @@ public class Leaderboard : MonoBehaviour
 		LoadingScoresPanel.SetActive(false);
 		LeaderboardPanel.SetActive(true);
 		PlayAgainButton.SetActive(true);
-		foreach(Parse.ParseObject go in results)
+		foreach(Parse.ParseObject gameScore in results)
 		{
 			if(count >= 7) 
 				break;
-			Debug.Log(go["score"]);
-			Rows[count].text = "[d50000]" + (count+1).ToString() + "#  [ffffff]" + (string)go["playerName"]+ " - [ffaa22]" + go.Get<int>("score").ToString() + " Points";
+			Debug.Log(gameScore["score"]);
+			Rows[count].text = "[d50000]" + (count+1).ToString() + "#  [ffffff]" + (string)gameScore["playerName"]+ " - [ffaa22]" + gameScore.Get<int>("score").ToString() + " Points";
 			count++;
 		}
 	}
