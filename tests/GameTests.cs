@@ -1,4 +1,4 @@
-// Tests: one for each job of ../shared/JOBS.md, played through the level that example/ builds, then the rules the jobs rest on.
+// Tests: one for each thing the game does, played through the level that example/ builds, then the rules those rest on.
 using System;
 using System.IO;
 using System.Linq;
